@@ -74,12 +74,11 @@ public class Armor : MonoBehaviour
         {
             station.Power -= armorOxygen.powerPerTurn;
 
-            // Oxygen is floored at 0 here but not capped at MaxOxygen, so it can rise past the
-            // maximum.
+            // The tank never holds more than MaxOxygen.
             Oxygen += armorOxygen.oxygenGenerationPerTurn;
-            if (Oxygen < 0)
+            if (Oxygen > MaxOxygen)
             {
-                Oxygen = 0;
+                Oxygen = MaxOxygen;
             }
         }
     }

@@ -122,7 +122,7 @@ public class PlayerController : MonoBehaviour
 			bool spawned = false;
 			// Spawn Player in first room
 			foreach(Room r in currentMap.Rooms) {
-				if(r.Category == RoomCategory.ENTRANCE)
+				if(r.Category == Room.RoomCategory.CloningRoom)
 				{
 					List<Cell> fromRoom = MethodLibrary.GetListOfCellType("Path", currentMap, r);
 					foreach(Cell c in fromRoom) {

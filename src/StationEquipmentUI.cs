@@ -96,8 +96,7 @@ public class StationEquipmentUI : MonoBehaviour
         Title = equipment.Name;
         Description = equipment.Description;
 
-        // Game events such as hull breaches show only a condition line; the power label is left
-        // holding whatever the previous dialog wrote.
+        // Game events such as hull breaches show only a condition line; their power line is cleared.
         if (!equipment.IsGameEvent)
         {
             // Set the Condition Text
@@ -111,13 +110,13 @@ public class StationEquipmentUI : MonoBehaviour
                 // when it exceeds 1, so 1 reads "1 Repair Kit" and 3 reads "3 Repair Kits".
                 Condition = "Condition: [FFC43C]" + equipment.ConditionAsString + "[FFFFFF]. This equipment will require " + equipment.ConditionAsWeight + (equipment.ConditionAsWeight > 1 ? " Repair Kits" : " Repair Kit") + " to fix.";
             }
-            else if (equipment.Condition == StationEquipment.ConditionType.Unserviceable)
+            else if (equipment.Condition == StationEquipment.ConditionType.BeyondRepair)
             {
                 Condition = "Condition: [FF0000]" + equipment.ConditionAsString + "[FFFFFF]. Sadly this equipment can't be fixed.";
             }
             else
             {
-                // Any condition other than Working, MinorDefects and Unserviceable falls through
+                // Any condition other than Working, MinorDefects and BeyondRepair falls through
                 // to this red, repairable wording.
                 Condition = "Condition: [FF0000]" + equipment.ConditionAsString + "[FFFFFF]. This equipment will require " + equipment.ConditionAsWeight + (equipment.ConditionAsWeight > 1 ? " Repair Kits" : " Repair Kit") + " to fix.";
             }
@@ -171,6 +170,9 @@ public class StationEquipmentUI : MonoBehaviour
         }
         else
         {
+            // A game event has no power line
+            Power = string.Empty;
+
             // Set the Condition Text
             if (equipment.Condition == StationEquipment.ConditionType.MinorDefects)
             {

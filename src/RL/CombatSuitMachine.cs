@@ -71,7 +71,7 @@ namespace RL
 
                 // Without a suit or in a space suit the player gets a combat suit; already in a
                 // combat suit, any other armor gives Cloth.
-                if(player.ArmorType == Armor.ArmorType.None || player.ArmorType == Armor.ArmorType.Spacesuit)
+                if(player.ArmorType == Armor.ArmorType.Cloth || player.ArmorType == Armor.ArmorType.Spacesuit)
                 {
                     player.SetArmorType(Armor.ArmorType.Combatsuit);
                 }

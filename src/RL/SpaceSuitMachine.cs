@@ -57,7 +57,7 @@ namespace RL
 
                 var player = Singleton<ProD.Manager>.Instance.player;
 
-                if(player.ArmorType == Armor.ArmorType.None || player.ArmorType == Armor.ArmorType.Combatsuit)
+                if(player.ArmorType == Armor.ArmorType.Cloth || player.ArmorType == Armor.ArmorType.Combatsuit)
                 {
                     player.SetArmorType(Armor.ArmorType.Spacesuit);
                 }
