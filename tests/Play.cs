@@ -68,6 +68,26 @@ namespace Tests
 
         public static bool Shown(GameScene scene, string label) { return scene.Labels[label].gameObject.activeInHierarchy; }
 
+        /// <summary>The log's newest line.</summary>
+        public static string LastLog(GameScene scene) { return Text(scene, "Log").Split('\n').Last(); }
+
+        /// <summary>The option labels that a dialog's table holds now.</summary>
+        public static string[] Options(string table)
+        {
+            return GameObject.Find(table).GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray();
+        }
+
+        public static int TotalOxygen()
+        {
+            return Map.cellsOnMap.Cast<Cell>().Where(Map.IsWalkable).Sum(c => c.oxygen);
+        }
+
+        public static void SetOxygen(int oxygen)
+        {
+            foreach (Cell cell in Map.cellsOnMap.Cast<Cell>().Where(Map.IsWalkable))
+                cell.oxygen = oxygen;
+        }
+
         public static long Turn { get { return TurnManager.Instance.turn; } }
 
         public static void Wait(int turns = 1)
