@@ -22,7 +22,6 @@ namespace UnityEngine
             for (int i = 0; i < frames; i++)
             {
                 Scene.Frame();
-                Time.time += FrameTime;
                 Input.down.Clear();
                 Input.up.Clear();
             }
@@ -44,14 +43,13 @@ namespace UnityEngine
                     Input.up.Add(key);
         }
 
-        /// <summary>Destroys every object in the scene and forgets the keys, the time and the errors.</summary>
+        /// <summary>Destroys every object in the scene and forgets the keys and the errors.</summary>
         public static void Clear()
         {
             Scene.Clear();
             Input.held.Clear();
             Input.down.Clear();
             Input.up.Clear();
-            Time.time = 0f;
             Errors.Clear();
         }
     }

@@ -205,16 +205,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
         }
-
-        /// <summary>Calls the named method on every script of this object.</summary>
-        public void SendMessage(string methodName, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool received = false;
-            foreach (MonoBehaviour receiver in GetComponents<MonoBehaviour>())
-                received |= Scene.Invoke(receiver, methodName);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
     }
 
     public class Component : Object
@@ -235,10 +225,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() where T : class { return owner.GetComponent<T>(); }
 
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
-
-        public T[] GetComponents<T>() where T : class { return owner.GetComponents<T>(); }
-
         public T GetComponentInChildren<T>(bool includeInactive = false) where T : class { return owner.GetComponentInChildren<T>(includeInactive); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : class { return owner.GetComponentsInChildren<T>(includeInactive); }
@@ -246,11 +232,6 @@ namespace UnityEngine
         public void BroadcastMessage(string methodName, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             owner.BroadcastMessage(methodName, options);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            owner.SendMessage(methodName, options);
         }
 
         /// <summary>The old shortcut to this object's Renderer.</summary>
@@ -272,12 +253,6 @@ namespace UnityEngine
         public Vector3 localPosition = Vector3.zero;
         public Vector3 localScale = Vector3.one;
         public Quaternion rotation = Quaternion.identity;
-
-        public Quaternion localRotation
-        {
-            get { return rotation; }
-            set { rotation = value; }
-        }
 
         public Transform parent
         {
@@ -328,10 +303,6 @@ namespace UnityEngine
         }
 
         private static float Divide(float a, float b) { return b == 0f ? 0f : a / b; }
-
-        public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index) { return children[index]; }
 
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 

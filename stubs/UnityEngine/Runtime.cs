@@ -28,8 +28,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get { return EngineHost.FrameTime; } }
-
-        public static float time { get; internal set; }
     }
 
     public static class Input

@@ -119,7 +119,6 @@ namespace UnityEngine
         public static float Abs(float f) { return Math.Abs(f); }
         public static int Abs(int i) { return Math.Abs(i); }
         public static float Log(float f) { return (float)Math.Log(f); }
-        public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
     }
 
     /// <summary>One shared generator; InitState sets its seed, so that a run repeats.</summary>
@@ -138,8 +137,6 @@ namespace UnityEngine
             double t = generator.Next() / (double)(int.MaxValue - 1);
             return (float)(min + (max - min) * t);
         }
-
-        public static float value { get { return Range(0f, 1f); } }
 
         public static Vector3 insideUnitSphere
         {
