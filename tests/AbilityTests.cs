@@ -120,8 +120,7 @@ namespace Tests
             Cell invaderCell = Play.Beside(0, 2);
             var invader = Play.Place<Invader>("GameEvents", "Invader1", invaderCell);
             invader.currentCell = invaderCell;
-            var generator = Play.Place<PowerGenerator>("StationEquipment", "PowerGenerator", Play.Beside(2, 0));
-            generator.Condition = StationEquipment.ConditionType.Working;
+            var generator = Play.PlaceWorking<PowerGenerator>("StationEquipment", "PowerGenerator", Play.Beside(2, 0));
             int power = scene.Station.Power;
 
             GameScene.Key(KeyCode.E);

@@ -14,10 +14,8 @@ namespace Tests
         {
             Play.Begin();
             Play.MoveToOpenFloor(2);
-            var air = Play.Place<AirGenerator>("StationEquipment", "AirGenerator", Play.Beside(2, 0));
-            var vent = Play.Place<AirVent>("EngineRoom", "Grill1", Play.Beside(-2, 0));
-            air.Condition = StationEquipment.ConditionType.Working;
-            vent.Condition = StationEquipment.ConditionType.Working;
+            var air = Play.PlaceWorking<AirGenerator>("StationEquipment", "AirGenerator", Play.Beside(2, 0));
+            var vent = Play.PlaceWorking<AirVent>("EngineRoom", "Grill1", Play.Beside(-2, 0));
             Cell ventCell = Play.Beside(-2, 0);
             var around = MethodLibrary.FindNeighbourCells(Play.Map, ventCell.x, ventCell.y, false).Where(c => c.type == "Path").ToList();
             Cell twoAway = Play.Beside(-2, 2);
@@ -69,8 +67,7 @@ namespace Tests
         {
             GameScene scene = Play.Begin();
             Play.MoveToOpenFloor();
-            var machine = Play.Place<SpaceSuitMachine>("StationEquipment", "SpaceSuitMachine", Play.Beside(1, 0));
-            machine.Condition = StationEquipment.ConditionType.Working;
+            var machine = Play.PlaceWorking<SpaceSuitMachine>("StationEquipment", "SpaceSuitMachine", Play.Beside(1, 0));
 
             machine.PowerUp();
             Play.Wait();
@@ -103,8 +100,7 @@ namespace Tests
         {
             GameScene scene = Play.Begin();
             Play.MoveToOpenFloor(2);
-            var machine = Play.Place<CombatSuitMachine>("StationEquipment", "CombatSuitMachine", Play.Beside(-1, 0));
-            machine.Condition = StationEquipment.ConditionType.Working;
+            var machine = Play.PlaceWorking<CombatSuitMachine>("StationEquipment", "CombatSuitMachine", Play.Beside(-1, 0));
             machine.PowerUp();
             Play.Wait();
             Assert.Equal(Armor.ArmorType.Combatsuit, scene.Player.ArmorType);
@@ -127,11 +123,9 @@ namespace Tests
         {
             Play.Begin();
             Play.MoveToOpenFloor(2);
-            var air = Play.Place<AirGenerator>("StationEquipment", "AirGenerator", Play.Beside(0, 2));
+            var air = Play.PlaceWorking<AirGenerator>("StationEquipment", "AirGenerator", Play.Beside(0, 2));
             var vents = new[] { Play.Beside(-1, -1), Play.Beside(1, -1), Play.Beside(1, 1) }
-                .Select(c => Play.Place<AirVent>("EngineRoom", "Grill2", c)).ToArray();
-            foreach (StationEquipment machine in vents.Cast<StationEquipment>().Append(air))
-                machine.Condition = StationEquipment.ConditionType.Working;
+                .Select(c => Play.PlaceWorking<AirVent>("EngineRoom", "Grill2", c)).ToArray();
             air.PowerUp();
             vents[0].PowerUp();
             vents[1].PowerUp();

@@ -156,8 +156,7 @@ namespace Tests
         {
             GameScene scene = Play.Begin();
             Play.MoveToOpenFloor();
-            var beacon = Play.Place<RescueBeacon>("StationEquipment", "RescueBeacon", Play.Beside(1, 0));
-            beacon.Condition = StationEquipment.ConditionType.Working;
+            var beacon = Play.PlaceWorking<RescueBeacon>("StationEquipment", "RescueBeacon", Play.Beside(1, 0));
             Assert.False(Play.Shown(scene, "RescueCountdown"));
 
             GameScene.Key(KeyCode.RightArrow);

@@ -64,6 +64,14 @@ namespace Tests
             return Place(folder, name, cell).GetComponent<T>();
         }
 
+        /// <summary>Places a machine and puts it in working order, whatever condition its Start rolled.</summary>
+        public static T PlaceWorking<T>(string folder, string name, Cell cell) where T : StationEquipment
+        {
+            T machine = Place<T>(folder, name, cell);
+            machine.Condition = StationEquipment.ConditionType.Working;
+            return machine;
+        }
+
         public static string Text(GameScene scene, string label) { return scene.Labels[label].text; }
 
         public static bool Shown(GameScene scene, string label) { return scene.Labels[label].gameObject.activeInHierarchy; }

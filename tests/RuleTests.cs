@@ -112,8 +112,7 @@ namespace Tests
         {
             Play.Begin();
             Play.MoveToOpenFloor();
-            var generator = Play.Place<PowerGenerator>("StationEquipment", "PowerGenerator", Play.Beside(1, 0));
-            generator.Condition = StationEquipment.ConditionType.Working;
+            var generator = Play.PlaceWorking<PowerGenerator>("StationEquipment", "PowerGenerator", Play.Beside(1, 0));
             int cap = Materializer.Instance.maxRepairKits;
 
             generator.ConditionAsWeight = 7;

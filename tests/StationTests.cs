@@ -107,8 +107,7 @@ namespace Tests
         {
             GameScene scene = Play.Begin();
             Play.MoveToOpenFloor();
-            var generator = Play.Place<PowerGenerator>("StationEquipment", "PowerGenerator", Play.Beside(1, 0));
-            generator.Condition = StationEquipment.ConditionType.Working;
+            var generator = Play.PlaceWorking<PowerGenerator>("StationEquipment", "PowerGenerator", Play.Beside(1, 0));
 
             GameScene.Key(KeyCode.RightArrow);
 
@@ -150,10 +149,8 @@ namespace Tests
         {
             GameScene scene = Play.Begin();
             Play.MoveToOpenFloor();
-            var generator = Play.Place<PowerGenerator>("StationEquipment", "PowerGenerator", Play.Beside(1, 0));
-            var air = Play.Place<AirGenerator>("StationEquipment", "AirGenerator", Play.Beside(-1, 0));
-            generator.Condition = StationEquipment.ConditionType.Working;
-            air.Condition = StationEquipment.ConditionType.Working;
+            var generator = Play.PlaceWorking<PowerGenerator>("StationEquipment", "PowerGenerator", Play.Beside(1, 0));
+            var air = Play.PlaceWorking<AirGenerator>("StationEquipment", "AirGenerator", Play.Beside(-1, 0));
             Station station = scene.Station;
             int before = station.Power;
 

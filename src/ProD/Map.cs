@@ -124,8 +124,8 @@ namespace ProD
 		/// </summary>
 		public void VisualizeSweepData(SweepDataType type, Color color){
 			foreach(Cell cell in cellsOnMap){
-				Sweep sweep=SweepAt(cell);
-				if(sweep==null || !IsWalkable(cell)){
+				Sweep sweep=IsWalkable(cell) ? SweepAt(cell) : null;
+				if(sweep==null){
 					continue;
 				}
 				sweep.gameObject.SetActive(true);
