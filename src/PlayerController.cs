@@ -135,7 +135,11 @@ public class PlayerController : MonoBehaviour
 						List<Cell> getCellsNextTo = MethodLibrary.FindNeighbourCells(currentMap, c.x, c.y, true);
 						List<Cell> getCellsNextOfTypePath = new List<Cell>();
 						foreach(Cell n in getCellsNextTo) {
-							if(n.type == "Path") {
+							// A door or furniture blocks its cell as in CanMoveTo, so it is no spawn cell.
+							GameObject onCell = Singleton<Materializer>.Instance.GetGameObjectAt(n);
+							Door door = onCell == null ? null : onCell.GetComponentInChildren<Door>();
+							bool blocked = onCell != null && onCell.GetComponentInChildren<RL.Bumpable>() && (door == null || door.IsOpen == false);
+							if(n.type == "Path" && !blocked) {
 								getCellsNextOfTypePath.Add(n);
 							}
 						}

@@ -29,6 +29,17 @@ namespace Tests
         }
 
         [Fact]
+        public void TheSpawnSkipsACellBesideTheCloneMachineThatADoorOrFurnitureBlocks()
+        {
+            // On seed 5 a Path cell beside the clone machine holds a door.
+            GameScene scene = Play.Begin(5);
+
+            Assert.Empty(EngineHost.Errors);
+            Assert.StartsWith("I squint, what a terrible light", Play.Text(scene, "Log"));
+            Assert.True(Play.IsFree(Play.Cell(Play.Here.x, Play.Here.y)));
+        }
+
+        [Fact]
         public void EachMoveKeyTakesOneStepAndOneTurn()
         {
             var moves = new (KeyCode[] keys, int dx, int dy)[]
