@@ -135,11 +135,8 @@ public class PlayerController : MonoBehaviour
 						List<Cell> getCellsNextTo = MethodLibrary.FindNeighbourCells(currentMap, c.x, c.y, true);
 						List<Cell> getCellsNextOfTypePath = new List<Cell>();
 						foreach(Cell n in getCellsNextTo) {
-							// A door or furniture blocks its cell as in CanMoveTo, so it is no spawn cell.
-							GameObject onCell = Singleton<Materializer>.Instance.GetGameObjectAt(n);
-							Door door = onCell == null ? null : onCell.GetComponentInChildren<Door>();
-							bool blocked = onCell != null && onCell.GetComponentInChildren<RL.Bumpable>() && (door == null || door.IsOpen == false);
-							if(n.type == "Path" && !blocked) {
+							// A cell that a door or furniture blocks is no spawn cell.
+							if(n.type == "Path" && GetBlockingObjectAt(n) == null) {
 								getCellsNextOfTypePath.Add(n);
 							}
 						}
@@ -163,12 +160,11 @@ public class PlayerController : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// A Bumpable blocks movement and receives OnBump unless it also has an open Door. Apart from
-	/// that, only Path and Door cells can be entered.
+	/// A Bumpable blocks movement unless it also has an open Door; returns the blocking object, or
+	/// null.
 	/// </summary>
-	private bool CanMoveTo(Cell targetCell)
+	private GameObject GetBlockingObjectAt(Cell targetCell)
 	{
-		
 		GameObject fromObject = Singleton<Materializer>.Instance.GetGameObjectAt(targetCell);
 		if(fromObject != null)
 		{
@@ -176,14 +172,26 @@ public class PlayerController : MonoBehaviour
 			if(bumpable) {
 				Door door = fromObject.GetComponentInChildren<Door>();
 				if(door == null || door.IsOpen == false)
-				{
-					fromObject.BroadcastMessage("OnBump", SendMessageOptions.DontRequireReceiver);
-					// This is remembered so that the next MoveToCell call can send OnBumpLeave to
-					// it.
-					bumpedGameobject = fromObject;
-					return false;
-				}
+					return fromObject;
 			}
+		}
+		return null;
+	}
+	
+	/// <summary>
+	/// A blocking object receives OnBump. Apart from that, only Path and Door cells can be entered.
+	/// </summary>
+	private bool CanMoveTo(Cell targetCell)
+	{
+		
+		GameObject fromObject = GetBlockingObjectAt(targetCell);
+		if(fromObject != null)
+		{
+			fromObject.BroadcastMessage("OnBump", SendMessageOptions.DontRequireReceiver);
+			// This is remembered so that the next MoveToCell call can send OnBumpLeave to
+			// it.
+			bumpedGameobject = fromObject;
+			return false;
 		}
 		
 		if(targetCell.type == "Path" || targetCell.type == "Door")
