@@ -66,6 +66,12 @@ public class Armor : MonoBehaviour
         station = FindObjectOfType<Station>();
 	}
 
+    // A suit that is taken off draws no more power.
+    void OnDestroy()
+    {
+        Singleton<RL.TurnManager>.Instance.OnTakeTurn -= OnTakeTurn;
+    }
+
     void OnTakeTurn()
     {
         // If the station cannot pay the full cost, no power is taken and no oxygen is made that

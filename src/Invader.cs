@@ -97,10 +97,9 @@ public class Invader : MonoBehaviour
 		
 		Cell targetCell;
 
-		// Make up to 4 attempts to move towards the player
-		int statusDistance = 4;
-		// A failed move attempt still drains oxygen and plays an animation, so a blocked invader
-		// can drain up to four times in one turn.
+		// Make one attempt to move towards the player: nothing changes between attempts, so a
+		// failed one would only repeat itself, biting and draining oxygen again.
+		int statusDistance = 1;
 		while (statusDistance > 0)
 		{
 			statusDistance--;
@@ -111,7 +110,8 @@ public class Invader : MonoBehaviour
 			bool moved = false;
 					
 	        // Diagonal first, then horizontal, then vertical; if the player is in any of these
-	        // cells, CanMoveTo attacks and the invader does not move.
+	        // cells, CanMoveTo attacks and the invader does not move. A straight step has no
+	        // horizontal and vertical to fall back on: they are its own cell and the same step.
 	        targetCell = map.GetCell(address.x + xOffset, address.y + yOffset);
 	        if (CanMoveTo(targetCell))
 	        {
@@ -119,7 +119,7 @@ public class Invader : MonoBehaviour
 				address = currentCell.address;
 				moved = true;
 	        }
-	        else
+	        else if (xOffset != 0 && yOffset != 0)
 			{
 		        // Check to see if we can move horizontally
 				if (CanMoveTo(map.GetCell(address.x + xOffset, address.y)))
@@ -201,7 +201,7 @@ public class Invader : MonoBehaviour
 		        break;
 		    }
 			
-			// If we moved, get out.  If we were not able to move we keep going...
+			// If we moved, get out.
 			if (moved) break;
 		}
     }

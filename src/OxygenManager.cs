@@ -66,11 +66,14 @@ public class OxygenManager : Singleton<OxygenManager> {
 			foreach(AirVent airVent in airVents) {
 
 				if(airVent.IsPoweredUp) {
-					airVent.EmitOxygen(oxygenValue, out remainingOxygen);
+					int rest;
+					airVent.EmitOxygen(oxygenValue, out rest);
+					remainingOxygen += rest;
 				}
 			}
 
-			// Generator contents are overwritten with an equal rounded share of remainingOxygen.
+			// Generator contents are overwritten with an equal rounded share of what every vent
+			// handed back.
 			// For example, 5 over 2 generators gives 2, because Convert.ToInt32 rounds 2.5 to
 			// even.
 			foreach(AirGenerator airGenerator in airGenerators) {

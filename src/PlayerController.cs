@@ -150,7 +150,7 @@ public class PlayerController : MonoBehaviour
 			// Spawn Player in random Path
 			if(!spawned) {
 				List<Cell> path = MethodLibrary.GetListOfCellType("Path", currentMap);
-				MoveToCell(path[Random.Range(0,path.Count-1)]);
+				MoveToCell(path[Random.Range(0,path.Count)]);
 			}
 		}
 		else

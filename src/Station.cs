@@ -113,7 +113,7 @@ public class Station : MonoBehaviour
         if (Power > MaxPower)
             Power = MaxPower;
 
-        stationEnergy.radialUI.fillAmount = (float)Power / (float)MaxPower;
+        stationEnergy.radialUI.fillAmount = MaxPower == 0 ? 0f : (float)Power / (float)MaxPower;
         stationEnergy.labelUI.text = Power.ToString();
     }
 }

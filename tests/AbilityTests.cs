@@ -62,7 +62,7 @@ namespace Tests
             GameScene.Key(KeyCode.Alpha1);
 
             var around = MethodLibrary.FindNeighbourCells(Play.Map, here.x, here.y, true, true);
-            int average = Convert.ToInt32(100f * around.Sum(c => c.oxygen) / around.Count(c => c.type == "Path") / Play.Map.MaxOxygenInCell);
+            int average = Convert.ToInt32(100f * around.Where(c => c.type == "Path").Sum(c => c.oxygen) / around.Count(c => c.type == "Path") / Play.Map.MaxOxygenInCell);
             Assert.Equal("I sweep the station for oxygen levels. My surroundings show an average of [FF0000]" + average + "%[FFFFFF] oxygen.", Play.LastLog(scene));
             Assert.Equal(power - GameScene.SweepPowerCost, scene.Station.Power);
             Sweep overlay = Materializer.prefabsMap[here.x, here.y].GetComponentInChildren<Sweep>(true);
@@ -109,6 +109,26 @@ namespace Tests
             Assert.Equal(new Address(start.x - 2, start.y - 2), Play.Here);
             Assert.Equal(power - cost, scene.Station.Power);
             Assert.Null(reticle());
+        }
+
+        [Fact]
+        public void AReticleMovedOffTheMapIsInvalid()
+        {
+            GameScene scene = Play.Begin();
+            scene.PlayerController.PickupItem("BlasterRifle", Play.Here);
+            var reticle = new Func<TransportReticle>(UnityEngine.Object.FindObjectOfType<TransportReticle>);
+
+            GameScene.Key(KeyCode.E);
+            scene.Player.GetComponent<AbilityShoot>().reticleAddress = new Address(0, Play.Here.y);
+            GameScene.Key(KeyCode.LeftArrow);
+            Assert.False(reticle().Valid);
+            GameScene.Key(KeyCode.Escape);
+
+            GameScene.Key(KeyCode.W);
+            scene.Player.GetComponent<AbilityTransport>().reticleAddress = new Address(0, Play.Here.y);
+            GameScene.Key(KeyCode.LeftArrow);
+            Assert.False(reticle().Valid);
+            Assert.Empty(EngineHost.Errors);
         }
 
         [Fact]

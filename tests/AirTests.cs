@@ -81,6 +81,24 @@ namespace Tests
 
             Assert.Equal(100 - 3 * 2, scene.Player.Armor.Oxygen);
             Assert.DoesNotContain("out of breath", Play.Text(scene, "Log"));
+
+            // The machine shut off with the change, so it runs again and takes the suit off.
+            Assert.False(machine.IsPoweredUp);
+            scene.Station.Power = GameScene.StationPower;
+            machine.PowerUp();
+            Play.Wait();
+            Assert.Equal(Armor.ArmorType.Cloth, scene.Player.ArmorType);
+
+            // Short of power it draws none and keeps the suit until the power is back.
+            GameScene.Set(machine, "numTurnsToShift", 2);
+            scene.Station.Power = 15; // Enough for one turn at 10
+            machine.PowerUp();
+            Play.Wait(2);
+            Assert.Equal(15 - 10, scene.Station.Power);
+            Assert.Equal(Armor.ArmorType.Cloth, scene.Player.ArmorType);
+            scene.Station.Power = GameScene.StationPower;
+            Play.Wait(2);
+            Assert.Equal(Armor.ArmorType.Spacesuit, scene.Player.ArmorType);
         }
 
         [Fact]
@@ -132,11 +150,11 @@ namespace Tests
             Play.Wait();
 
             // 100 over two powered vents is 50 each; four cells around each get 12.5, capped at 10,
-            // and 2.5 rounded to 2 a vent is handed back to the generator.
+            // and each vent hands 2.5, rounded to 2, back to the generator.
             Assert.Contains("emits [00FF00]10[FFFFFF]", vents[0].Description);
             Assert.Contains("emits [00FF00]10[FFFFFF]", vents[1].Description);
             Assert.Contains("emits [FF0000]0[FFFFFF]", vents[2].Description);
-            Assert.Equal(2, air.Oxygen);
+            Assert.Equal(2 + 2, air.Oxygen);
         }
     }
 }

@@ -70,6 +70,7 @@ namespace Tests
 
             scene = Play.Begin();
             Play.MoveToOpenFloor(2);
+            scene.Player.SetArmorType(Armor.ArmorType.Combatsuit); // It survives the first bite
             Cell cell = Play.Beside(2, 0);
             var invader = Play.Place<Invader>("GameEvents", "Invader1", cell);
             invader.currentCell = cell;
@@ -79,6 +80,12 @@ namespace Tests
             Play.Wait();
 
             Assert.Equal(Play.Beside(1, 0).address, invader.address);
+            Assert.Equal(total - 2 - 4 - 8 * 2, Play.TotalOxygen());
+            Assert.True(scene.Player.Alive);
+            total = Play.TotalOxygen();
+            Play.Wait();
+            // Beside the player it bites and drains once a turn.
+            Assert.Single(MasterAudio.SoundsPlayed, sound => sound == "MonsterAttack");
             Assert.Equal(total - 2 - 4 - 8 * 2, Play.TotalOxygen());
             Assert.True(scene.Player.Alive);
             Play.Wait();

@@ -35,11 +35,25 @@ namespace Tests
             Assert.True(Holds<PowerGenerator>(Room.RoomCategory.EngineRoom));
             Assert.True(Holds<AirGenerator>(Room.RoomCategory.EngineRoom));
             Assert.True(Holds<AirVent>(Room.RoomCategory.EngineRoom));
+            Assert.DoesNotContain(map.cellsOnMap.Cast<Cell>(), c => Materializer.prefabsMap[c.x, c.y].GetComponentInChildren<AirGenerator>() != null
+                && Materializer.prefabsMap[c.x, c.y].transform.Cast<Transform>().Any(t => t.name.StartsWith("Grill") || t.name.StartsWith("Pipe")));
             Assert.True(Holds<CombatSuitMachine>(Room.RoomCategory.Armory));
             Assert.True(Holds<SpaceSuitMachine>(Room.RoomCategory.DockingArea));
             Room dock = map.Rooms.First(r => r.Category == Room.RoomCategory.DockingArea);
             Assert.Contains(dock.GetCellsInRoom(map), c => c.type == "Wall"
                 && Materializer.prefabsMap[c.x, c.y].transform.Cast<Transform>().Any(t => t.name == "SpaceDoor"));
+        }
+
+        [Fact]
+        public void TheGeneratorMakesRoomsOfTheSizeItIsSetTo()
+        {
+            Generator.SetGenericProperties(40, 30, "Oryx Theme");
+            Generator.SetSpecificProperties("Abyss", "Path", "Wall", 5, 5, 6, 6, 100, 200, true, 2, false, false);
+
+            Map map = Generator.Generate();
+
+            Assert.NotEmpty(map.Rooms);
+            Assert.All(map.Rooms, room => Assert.Equal(5 * 6, room.cellsInRoom.Count));
         }
 
         [Fact]

@@ -31,8 +31,8 @@ namespace Tests
         [Fact]
         public void TheSpawnSkipsACellBesideTheCloneMachineThatADoorOrFurnitureBlocks()
         {
-            // On seed 5 a Path cell beside the clone machine holds a door.
-            GameScene scene = Play.Begin(5);
+            // On seed 20 a Path cell beside the clone machine holds a door.
+            GameScene scene = Play.Begin(20);
 
             Assert.Empty(EngineHost.Errors);
             Assert.StartsWith("I squint, what a terrible light", Play.Text(scene, "Log"));

@@ -169,6 +169,12 @@ namespace Tests
             Play.Wait();
             Assert.Equal(station.MaxPower, station.Power);
             Assert.Equal(station.MaxPower.ToString(), Play.Text(scene, "Power"));
+
+            // Damaged while on, the generator takes away on power-down what it added.
+            generator.Condition = StationEquipment.ConditionType.Broken;
+            EngineHost.Step();
+            generator.PowerDown();
+            Assert.Equal(GameScene.StationPower, station.MaxPower);
         }
     }
 }

@@ -68,14 +68,12 @@ namespace ProD
 							} else { // if it's not next to any wall at all
 								// try to place a blaster rifle first
 								if(Random.Range(0,100)>90){
-									// This roll is independent of the table and cabinet rolls
-									// below, so a rifle cell can also get furniture; the rifle
-									// only appears if both the per-room and station-wide limits
-									// allow it.
+									// A rifle cell gets no furniture; the rifle only appears if
+									// both the per-room and station-wide limits allow it.
 									PlaceBlasterRifle(map, cell.address);
 									// make this cell unavailable for future decoration
 									invalidAddresses.Add(cell.address);
-								} 
+								} else
 								// ">98" is true only for 99 (1%) and ">95" for 96 to 99 (4%).
 								if(Random.Range(0,100)>98){ // place something by chance
 									PlaceTable(map, cell.address);			

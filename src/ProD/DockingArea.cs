@@ -60,7 +60,7 @@ namespace ProD
 									PlaceBlasterRifle(map, cell.address);
 									// make this cell unavailable for future decoration
 									invalidAddresses.Add(cell.address);
-								} 
+								} else
 								if(Random.Range(0,100)>94){ // place something by chance
 									PlaceMark(map, cell.address);			
 									// make this cell unavailable for future decoration

@@ -28,11 +28,11 @@ namespace ProD
 						if(TryPlaceAirGenerator(map, room, powerGeneratorPlacement, out airGeneratorPlacement)){
 							// add the air generator address to the room address
 							invalidAddresses.Add(airGeneratorPlacement);
-							// now iterate through all floor cells except for the power generator address
+							// now iterate through all floor cells except for the two generator addresses
 							foreach(Cell cell in room.GetCellsInRoom(map)){
 								
-								// don't bother with the address of the power generator since it's already spawned
-								if(cell.address==powerGeneratorPlacement){
+								// don't bother with the addresses of the generators since they're already spawned
+								if(cell.address==powerGeneratorPlacement || cell.address==airGeneratorPlacement){
 									continue;
 								}
 								// process only floor cells
@@ -83,6 +83,9 @@ namespace ProD
 							return;
 						}
 					}
+					// The power generator stands; with no cell for the air generator, placing it
+					// again would only repeat the same scan.
+					break;
 				}
 			}
 			// Reached when either generator has no valid cell; any placed power generator is

@@ -84,7 +84,7 @@ namespace ProD{
 
 		PrepareMap();
 			
-		List<Room> createdRooms = MethodLibrary.CreateRooms( map, type_Wall, type_Path, 4, 16, 4, 14, 40, 200, false );
+		List<Room> createdRooms = MethodLibrary.CreateRooms( map, type_Wall, type_Path, room_Min_X, room_Max_X, room_Min_Y, room_Max_Y, room_Freq, room_Retry, create_Doors );
 			
 		MethodLibrary.ConnectIsolatedAreas( map, type_Path, false, 1, false );
 

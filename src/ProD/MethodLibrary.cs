@@ -19,9 +19,10 @@ namespace ProD
 		/// <summary>
 		/// Places up to roomCount rooms of random size (wall border included) at random places,
 		/// each tried up to retries times. Rooms never overlap and keep a cell of space between
-		/// them and from the map's edge (the one caller passes allowOverlap false).
+		/// them and from the map's edge. No cell is made a door here: a room's doors are the Door
+		/// prefabs that the room scripts place, whatever createDoors says.
 		/// </summary>
-		public static List<Room> CreateRooms(Map map, string wallType, string pathType, int minSize_X, int maxSize_X, int minSize_Y, int maxSize_Y, int roomCount, int retries, bool allowOverlap){
+		public static List<Room> CreateRooms(Map map, string wallType, string pathType, int minSize_X, int maxSize_X, int minSize_Y, int maxSize_Y, int roomCount, int retries, bool createDoors){
 			List<Room> rooms=new List<Room>();
 			for(int i=0; i<roomCount; i++){
 				for(int r=0; r<retries; r++){

@@ -41,18 +41,17 @@ namespace RL
 
             foreach (var cell in allCells)
             {
-                // Oxygen is summed over every neighbour, but only Path cells are counted. For
-                // example, 3 Path cells totalling 150 oxygen with MaxOxygenInCell 100 give 0.5,
-                // shown as 50% in amber.
-                valueAverage += cell.oxygen;
-
+                // Only Path cells are summed and counted. For example, 3 Path cells totalling 150
+                // oxygen with MaxOxygenInCell 100 give 0.5, shown as 50% in amber.
                 if (cell.type == "Path")
                 {
+                    valueAverage += cell.oxygen;
                     valueAverageCellCount++;
                 }
             }
 
-            float percentage = (float)valueAverage / (float)valueAverageCellCount / (float)map.MaxOxygenInCell;
+            // With no Path cell around there is no oxygen to average: 0%.
+            float percentage = valueAverageCellCount == 0 ? 0f : (float)valueAverage / (float)valueAverageCellCount / (float)map.MaxOxygenInCell;
             int valueInt = Convert.ToInt32(percentage * 100f);
             string colorCode = "[FF0000]";
 

@@ -280,9 +280,9 @@ namespace RL {
 			}
 
 			// check to see if we're trying to shoot
-			// at the player's controller
+			// at the player's controller, or off the map
 
-			if(player.playerController.CurrentAddress == reticleAddress) {
+			if(player.playerController.CurrentAddress == reticleAddress || player.playerController.CurrentMap.GetCell(reticleAddress.x, reticleAddress.y) == null) {
 				
 				reticle.setInvalid();
 				// powerCost is cleared on every invalid target so a stale cost is not shown in the

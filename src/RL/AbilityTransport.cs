@@ -170,8 +170,8 @@ namespace RL
             // also zeroes powerCost.
             ProD.Cell cell = player.playerController.CurrentMap.GetCell(reticleAddress.x, reticleAddress.y);
 
-            // Can't transport to cell we haven't memorized
-            if (cell.type == "Path")
+            // Can't transport to cell we haven't memorized, nor off the map
+            if (cell != null && cell.type == "Path")
             {
                 if (!cell.memorized)
                 {

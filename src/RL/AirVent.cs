@@ -107,8 +107,8 @@ namespace RL
 
             // Splits the amount evenly over the Path neighbours, then caps each share. For 60 over
             // 4 cells, each share is 15. With a cap of 10 each cell gets 10 and rest is 5. Rest is
-            // the excess per cell, not the total excess.
-            int valuePerCell = Convert.ToInt32((float)amount / pathCells.Count);
+            // the excess per cell, not the total excess. With no Path neighbour nothing is emitted.
+            int valuePerCell = pathCells.Count == 0 ? 0 : Convert.ToInt32((float)amount / pathCells.Count);
             emitValue = 0;
 
             if (valuePerCell < maxOxygenEmitCapacity)

@@ -56,16 +56,17 @@ namespace RL
         private void OnTakeTurn()
         {
             // With numTurnsToShift 1, the first turn after power-up has turn - startTurn == 1, so
-            // this branch is skipped and the suit changes on that turn.
-            if (IsPoweredUp && (Singleton<TurnManager>.Instance.turn - startTurn) < numTurnsToShift)
+            // this branch is skipped and the suit changes on that turn. While paused for want of
+            // power the suit does not change.
+            if (IsPoweredUp && (paused || (Singleton<TurnManager>.Instance.turn - startTurn) < numTurnsToShift))
             {
                 animator.Play("Cloning");
             }
             else
             {
-                // Calls the hook directly, so IsPoweredUp stays true and the power block below
-                // still runs this turn.
-                OnPoweredDown();
+                // The machine shuts off, so the power block below does not run this turn and it
+                // can be powered up again.
+                PowerDown();
 
                 var player = Singleton<ProD.Manager>.Instance.player;
 
@@ -88,7 +89,8 @@ namespace RL
                     paused = false;
                 }
 
-                station.Power -= PowerRequirement;
+                if (!paused)
+                    station.Power -= PowerRequirement;
 
                 if(station.Power < PowerRequirement)
                 {

@@ -10,21 +10,23 @@ namespace RL
     /// </summary>
     public class PowerGenerator : StationEquipment
     {
+        private int addedMaxPower;
+
         protected override void OnPoweredUp()
         {
             Singleton<LogUI>.Instance.log("I turn on the power generator. Can never have enough power!");
 
             // MaxPower rises by five times the current PowerRequirement, which FixedUpdate halves
-            // while damaged. Powering down at a different condition subtracts a different amount
-            // than was added.
-            station.MaxPower += PowerRequirement*5;
+            // while damaged. Powering down takes away what was added, whatever the condition then.
+            addedMaxPower = PowerRequirement*5;
+            station.MaxPower += addedMaxPower;
         }
 
         protected override void OnPoweredDown()
         {
             Singleton<LogUI>.Instance.log("I turn off the power generator.");
 
-            station.MaxPower -= PowerRequirement*5;
+            station.MaxPower -= addedMaxPower;
         }
 
         protected override void OnStart()

@@ -28,9 +28,9 @@ namespace RL
 
             if (Singleton<Materializer>.Instance.numRepairKits < Singleton<Materializer>.Instance.maxRepairKits)
             {
-                // Range(0,100) returns 0..99, so a roll must exceed 100 - chance. With chance 25
-                // that means 76..99, which is 24 of 100 outcomes. The counter only rises on a hit.
-                if (UnityEngine.Random.Range(0, 100) > (100 - findRepairKitChance))
+                // Range(0,100) returns 0..99, so a roll must reach 100 - chance. With chance 25
+                // that means 75..99, which is 25 of 100 outcomes. The counter only rises on a hit.
+                if (UnityEngine.Random.Range(0, 100) >= (100 - findRepairKitChance))
                 {
                     holdsRepairKit = true;
                     Singleton<Materializer>.Instance.numRepairKits++;
@@ -39,7 +39,7 @@ namespace RL
 
             if (Singleton<Materializer>.Instance.numBlasterRifles < Singleton<Materializer>.Instance.maxBlasterRifles)
             {
-                if (UnityEngine.Random.Range(0, 100) > (100 - findBlasterRifleChance))
+                if (UnityEngine.Random.Range(0, 100) >= (100 - findBlasterRifleChance))
                 {
                     holdsBlasterRifle = true;
                     Singleton<Materializer>.Instance.numBlasterRifles++;

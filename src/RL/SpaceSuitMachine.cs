@@ -47,13 +47,13 @@ namespace RL
 
         private void OnTakeTurn()
         {
-            if (IsPoweredUp && (Singleton<TurnManager>.Instance.turn - startTurn) < numTurnsToShift)
+            if (IsPoweredUp && (paused || (Singleton<TurnManager>.Instance.turn - startTurn) < numTurnsToShift))
             {
                 animator.Play("Cloning");
             }
             else
             {
-                OnPoweredDown();
+                PowerDown();
 
                 var player = Singleton<ProD.Manager>.Instance.player;
 
@@ -74,7 +74,8 @@ namespace RL
                     paused = false;
                 }
 
-                station.Power -= PowerRequirement;
+                if (!paused)
+                    station.Power -= PowerRequirement;
 
                 if (station.Power < PowerRequirement)
                 {

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: the one scene, its life cycle (Awake, Start, FixedUpdate, Update,
-// coroutines, Destroy at the end of the frame) and the copying that Instantiate does.
+// coroutines, Destroy at the end of the frame, OnDestroy) and the copying that Instantiate does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -140,6 +140,9 @@ namespace UnityEngine
             var gameObject = obj as GameObject;
             if (gameObject != null)
             {
+                foreach (MonoBehaviour behaviour in gameObject.GetComponentsInChildren<MonoBehaviour>(true))
+                    if (behaviour.awoken && !behaviour.destroyed)
+                        Invoke(behaviour, "OnDestroy");
                 if (gameObject.transform.parent != null)
                     gameObject.transform.parent.children.Remove(gameObject.transform);
                 MarkDestroyed(gameObject);
