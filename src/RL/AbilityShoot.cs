@@ -279,10 +279,12 @@ namespace RL {
 				return;
 			}
 
+			Cell targetCell = player.playerController.CurrentMap.GetCell(reticleAddress.x, reticleAddress.y);
+
 			// check to see if we're trying to shoot
 			// at the player's controller, or off the map
 
-			if(player.playerController.CurrentAddress == reticleAddress || player.playerController.CurrentMap.GetCell(reticleAddress.x, reticleAddress.y) == null) {
+			if(player.playerController.CurrentAddress == reticleAddress || targetCell == null) {
 				
 				reticle.setInvalid();
 				// powerCost is cleared on every invalid target so a stale cost is not shown in the
@@ -306,8 +308,6 @@ namespace RL {
 				else {
 
 					// see whether we're really a path
-
-					Cell targetCell = player.playerController.CurrentMap.GetCell(reticleAddress.x, reticleAddress.y);
 
 					// Only floor cells can be targeted.
 					if(targetCell.type == "Path") {
